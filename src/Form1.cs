@@ -598,8 +598,14 @@ namespace QuadaRa
 			//Select file
 			if(openFileDialog1.ShowDialog(this) != DialogResult.OK)
 				return;
-			String path = openFileDialog1.FileName;
+			ImportHTML(openFileDialog1.FileName);
+		}
 
+		/// <summary>
+		/// Imports the SI-net HTML timetable file at path, in place of the current timetable.
+		/// </summary>
+		public void ImportHTML(String path)
+		{
 			if( !( path.ToLower().EndsWith(".htm") || path.ToLower().EndsWith(".html") ) )
 			{
 				MessageBox.Show("Please select a file with extension .htm or .html.","File Extension",MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
@@ -1159,8 +1165,14 @@ namespace QuadaRa
 			//Select file
 			if(openFileDialog2.ShowDialog(this) != DialogResult.OK)
 				return;
-			String path = openFileDialog2.FileName;
+			ImportXLS(openFileDialog2.FileName);
+		}
 
+		/// <summary>
+		/// Imports the SI-net XLS timetable file at path, in place of the current timetable.
+		/// </summary>
+		public void ImportXLS(String path)
+		{
 			if( !( path.ToLower().EndsWith(".xls") || path.ToLower().EndsWith(".csv") ) )
 			{
 				MessageBox.Show("Please select a file with extension .xls or .csv.","File Type",MessageBoxButtons.OK,MessageBoxIcon.Exclamation);

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 namespace QuadaRa
 {
     /// <summary>
-    /// Enumerates valid stream combinations and analyses them synchronously on Shown, updating the
+    /// Enumerates valid stream combinations and analyses them synchronously once shown, updating the
     /// bars by hand since the message loop is blocked.
     /// </summary>
     public class FormProgress : Form
@@ -34,6 +34,9 @@ namespace QuadaRa
             textBox1.Clear();
             progressBar2.Value = 0;
             textBox2.Clear();
+            // Load comes each time the reused form is shown, where Mono raises Shown only the
+            // first time, so the work is queued from here to run once the form is up.
+            BeginInvoke(new EventHandler(FormProgress_Shown), this, EventArgs.Empty);
         }
         
         private void FormProgress_Shown(object sender, EventArgs e)
@@ -309,7 +312,6 @@ namespace QuadaRa
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Processing Data";
-            this.Shown += new EventHandler(this.FormProgress_Shown);
             this.Load += new EventHandler(this.FormProgress_Load);
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -278,6 +278,7 @@ namespace QuadaRa
             // Groups must exist before UpdateLists runs, because items are placed into them by
             // subject name.
             lvbRequired.Groups.Clear();
+            lvbIgnored.Groups.Clear();
             foreach (CSubject S in Singleton.Instance.SubjectList)
             {
                 lvbRequired.Groups.Add(S.name, S.name);

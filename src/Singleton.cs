@@ -957,6 +957,8 @@ namespace QuadaRa
 
                             rect.Offset(unitCell.Width / 2, unitCell.Height);
                             rect.Offset(i * unitCell.Width, j * unitCell.Height);
+                            rect.Offset(rectTimetable.Location);
+                            rect.Offset(rectArea.Location);
 
                             g.FillRectangle(Brushes.LightGray, rect);
                         }
