@@ -65,12 +65,17 @@ namespace QuadaRa.Tests
         public static List<string> Answer(Action action, params Action<Form>[] answers)
         {
             List<string> messages = new List<string>();
-            Schedule(new Queue<Action<Form>>(answers), messages);
+            Schedule(new Queue<Action<Form>>(answers), messages, new HashSet<Form>());
             action();
             return messages;
         }
 
-        static void Schedule(Queue<Action<Form>> answers, List<string> messages)
+        /// <summary>
+        /// Mono's flag of a form whose dialog result is set and which closes at its loop's next turn.
+        /// </summary>
+        static readonly FieldInfo Closing = typeof(Form).GetField("closing", All);
+
+        static void Schedule(Queue<Action<Form>> answers, List<string> messages, HashSet<Form> answered)
         {
             if (answers.Count == 0)
                 return;
@@ -78,19 +83,37 @@ namespace QuadaRa.Tests
             timer.Interval = 20;
             timer.Tick += delegate
             {
-                // The open dialog that is not behind another one; FormProgress closes itself.
+                // The open dialog that is not behind another one and not answered while it is up;
+                // FormProgress closes itself.
                 Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && f.Enabled &&
-                    f.DialogResult == DialogResult.None && !(f is FormProgress));
+                    !answered.Contains(f) && !(f is FormProgress));
                 if (dialog == null)
                     return;
                 timer.Stop();
                 timer.Dispose();
+                answered.Add(dialog);
                 FieldInfo text = dialog.GetType().GetField("msgbox_text", All);
                 if (text != null)
                     messages.Add((string)text.GetValue(dialog));
                 Action<Form> answer = answers.Dequeue();
-                Schedule(answers, messages);
+                Schedule(answers, messages, answered);
                 answer(dialog);
+                // A dialog left open, as after a message box of its own, takes the next answer; one
+                // that the answer closes is passed over until it is shown again.
+                if ((bool)Closing.GetValue(dialog))
+                {
+                    EventHandler hidden = null;
+                    hidden = delegate
+                    {
+                        dialog.VisibleChanged -= hidden;
+                        answered.Remove(dialog);
+                    };
+                    dialog.VisibleChanged += hidden;
+                }
+                else
+                {
+                    answered.Remove(dialog);
+                }
             };
             timer.Start();
         }
