@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: CollectionBehavior(DisableTestParallelization = true, MaxParallelThreads = 1)]
 
 namespace QuadaRa.Tests
 {
@@ -20,14 +20,22 @@ namespace QuadaRa.Tests
 
         public static Singleton S { get { return Singleton.Instance; } }
 
+        static FieldInfo Field(object o, string name)
+        {
+            Type type = o.GetType();
+            while (type.GetField(name, All) == null)
+                type = type.BaseType;
+            return type.GetField(name, All);
+        }
+
         public static T Get<T>(object o, string name)
         {
-            return (T)o.GetType().GetField(name, All).GetValue(o);
+            return (T)Field(o, name).GetValue(o);
         }
 
         public static void Set(object o, string name, object value)
         {
-            o.GetType().GetField(name, All).SetValue(o, value);
+            Field(o, name).SetValue(o, value);
         }
 
         public static object Call(object o, string name, params object[] args)
@@ -70,11 +78,6 @@ namespace QuadaRa.Tests
             return messages;
         }
 
-        /// <summary>
-        /// Mono's flag of a form whose dialog result is set and which closes at its loop's next turn.
-        /// </summary>
-        static readonly FieldInfo Closing = typeof(Form).GetField("closing", All);
-
         static void Schedule(Queue<Action<Form>> answers, List<string> messages, HashSet<Form> answered)
         {
             if (answers.Count == 0)
@@ -85,6 +88,7 @@ namespace QuadaRa.Tests
             {
                 // The open dialog that is not behind another one and not answered while it is up;
                 // FormProgress closes itself.
+                answered.RemoveWhere(f => !f.Visible);
                 Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && f.Enabled &&
                     !answered.Contains(f) && !(f is FormProgress));
                 if (dialog == null)
@@ -97,10 +101,15 @@ namespace QuadaRa.Tests
                     messages.Add((string)text.GetValue(dialog));
                 Action<Form> answer = answers.Dequeue();
                 Schedule(answers, messages, answered);
+                int left = answers.Count;
                 answer(dialog);
-                // A dialog left open, as after a message box of its own, takes the next answer; one
-                // that the answer closes is passed over until it is shown again.
-                if ((bool)Closing.GetValue(dialog))
+                // A dialog still open after answering dialogs of its own, as a message box, takes
+                // the next answer; one that its answer closed is passed over until it is hidden.
+                if (answers.Count < left)
+                {
+                    answered.Remove(dialog);
+                }
+                else
                 {
                     EventHandler hidden = null;
                     hidden = delegate
@@ -109,10 +118,6 @@ namespace QuadaRa.Tests
                         answered.Remove(dialog);
                     };
                     dialog.VisibleChanged += hidden;
-                }
-                else
-                {
-                    answered.Remove(dialog);
                 }
             };
             timer.Start();
