@@ -84,6 +84,8 @@ namespace QuadaRa.Tests
                 return;
             Timer timer = new Timer();
             timer.Interval = 20;
+            Form waiting = null;
+            int ticks = 0;
             timer.Tick += delegate
             {
                 // The open dialog that is not behind another one and not answered while it is up;
@@ -91,7 +93,14 @@ namespace QuadaRa.Tests
                 answered.RemoveWhere(f => !f.Visible);
                 Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && f.Enabled &&
                     !answered.Contains(f) && !(f is FormProgress));
-                if (dialog == null)
+                // Answered once it has stood for a few ticks, so that it has finished opening
+                if (dialog == null || dialog != waiting)
+                {
+                    waiting = dialog;
+                    ticks = 0;
+                    return;
+                }
+                if (++ticks < 5)
                     return;
                 timer.Stop();
                 timer.Dispose();
