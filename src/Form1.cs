@@ -45,6 +45,11 @@ namespace QuadaRa
 		Int32 clickDay, clickHour, clickMins;
 
 		/// <summary>
+		/// Whether the timetable prints in colour, asked before each print or preview starts.
+		/// </summary>
+		Boolean printColour;
+
+		/// <summary>
 		/// Constructor.
 		/// </summary>
 		public Form1()
@@ -1014,6 +1019,7 @@ namespace QuadaRa
 		{//Print
 			if( printDialog1.ShowDialog(this) == DialogResult.OK )
 			{
+				printColour = AskPrintColour();
 				Boolean tryPrint = true;
 				// Retry runs the whole print job again. Cancel, or a print that succeeds, ends the
 				// loop.
@@ -1033,10 +1039,17 @@ namespace QuadaRa
 		private void printPreviewToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{//Preview print
 			try{
+				printColour = AskPrintColour();
 				printPreviewDialog1.ShowDialog(this);
 			}catch(Exception excep){
 				MessageBox.Show("Error occured in printing:\n\n"+excep.Message,"Print Timetable",MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
 			}
+		}
+
+		private Boolean AskPrintColour()
+		{//Asked only for a colour-capable printer, and not while a page prints: under Mono, a
+		 //question asked then lets the preview start printing again beneath it
+			return printDocument1.PrinterSettings.SupportsColor && MessageBox.Show("Print in colour?","Print",MessageBoxButtons.YesNo,MessageBoxIcon.Question)==DialogResult.Yes;
 		}
 
 		private void pageSetupToolStripMenuItem_Click(object sender, System.EventArgs e)
@@ -1047,14 +1060,20 @@ namespace QuadaRa
 		private void printDocument1_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
 		{//Print event
 			Rectangle bounds = e.MarginBounds;
-			// PrintPage runs for every page and for preview too. The colour question is asked each
-			// time, and only for a colour-capable printer.
-			bool color = (e.PageSettings.PrinterSettings.SupportsColor && MessageBox.Show("Print in colour?","Print",MessageBoxButtons.YesNo,MessageBoxIcon.Question)==DialogResult.Yes);
+			// PrintPage runs for every page and for preview too, in the colour asked before they
+			// started.
+			bool color = printColour;
 			// On a real printer the Graphics origin is the corner of the printable area, so the
 			// margin box is moved back by the hard margins. Preview draws from the paper corner
 			// and needs no shift.
 			if( !printDocument1.PrintController.IsPreview )
+			{
 				bounds.Offset( -(int)e.PageSettings.HardMarginX, -(int)e.PageSettings.HardMarginY );
+				// Printed in points, from bounds in hundredths of an inch: Mono places a printer's
+				// text in points whatever the page unit, and clips it away in a layout rectangle.
+				e.Graphics.PageUnit = GraphicsUnit.Point;
+				bounds = new Rectangle( bounds.X*72/100, bounds.Y*72/100, bounds.Width*72/100, bounds.Height*72/100 );
+			}
 			Singleton.Instance.DrawTimetable( e.Graphics, bounds, color, true );
 		}
 
