@@ -167,7 +167,7 @@ namespace QuadaRa
 
         /// <summary>
         /// Runs to a fixed point. Every stream still in State.Null that overlaps an enabled class
-        /// is marked as clashing. Then the first required type that has no chosen stream and
+        /// or an unavailable time is marked as clashing. Then the first required type that has no chosen stream and
         /// exactly one available stream gets that stream forced to "driven", and the whole scan
         /// restarts. Forcing a stream enables its classes, and those can rule out more streams. The
         /// loop ends because each forced pass turns one Null stream into a driven one.
@@ -188,7 +188,7 @@ namespace QuadaRa
                         // StreamClash is called with enabled = true only on Null streams. Their
                         // own classes are not enabled, so a stream can never match itself as a
                         // clash.
-                        if (StreamList[i].state == State.Null && StreamClash(i, true))
+                        if (StreamList[i].state == State.Null && (StreamClash(i, true) || UnavailableDuringStream(i)))
                         {
                             StreamList[i].state = clash;
                             bClash = true;

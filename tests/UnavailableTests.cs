@@ -102,6 +102,8 @@ namespace QuadaRa.Tests
             S.UnavailableList.Add(new CUnavailableTimeslot("Work", 2, 13, 30, 14, 30));   // over tutorial T1
             S.UpdateStates();
 
+            Assert.Equal(State.InitClash, S.StreamList[2].state);
+            Assert.Equal(State.InitDriven, S.StreamList[3].state);   // T2, the only tutorial left
             var messages = Ui.Answer(() => Assert.False(S.AddStream(2)), Ui.Ok);
             Assert.Equal(new[] { "The stream you are attempting to select does not fit in the timetable." }, messages);
             Assert.False(S.StreamList[2].selected);
