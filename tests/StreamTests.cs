@@ -14,18 +14,11 @@ namespace QuadaRa.Tests
     {
         static Singleton S { get { return Singleton.Instance; } }
 
-        static void RightClick(Form1 form, int day, int hour, int mins)
-        {
-            Ui.Set(form, "clickDay", day);
-            Ui.Set(form, "clickHour", hour);
-            Ui.Set(form, "clickMins", mins);
-        }
-
         [Fact]
         public void FindClassAtThisTimeAddsTheChosenStream()
         {
             Form1 form = Ui.Import("timetable.htm");
-            RightClick(form, 2, 14, 30);
+            Ui.RightClick(form, 2, 14, 30);
             string[] listed = null;
 
             Ui.Answer(() => Ui.Raise(form, "findClassAtThisTimeToolStripMenuItem_Click"),
@@ -88,7 +81,7 @@ namespace QuadaRa.Tests
             Form1 form = Ui.Import("timetable.htm");
             S.AddStream(2);
             S.UpdateStates();
-            RightClick(form, 2, 14, 30);
+            Ui.RightClick(form, 2, 14, 30);
             string opened = null;
 
             Ui.Answer(() => Ui.Raise(form, "findAlternativeStreamToolStripMenuItem_Click"),
@@ -126,7 +119,7 @@ namespace QuadaRa.Tests
             Ui.Build();
             S.AddStream(t1);
             S.UpdateStates();
-            RightClick(form, 1, 9, 30);
+            Ui.RightClick(form, 1, 9, 30);
 
             Ui.Answer(() => Ui.Raise(form, "viewEquivalentStreamsToolStripMenuItem_Click"),
                 f => { Ui.Select(f, "lvbEquiv", 0); Ui.Click(f, "btnAdd"); });
@@ -142,11 +135,11 @@ namespace QuadaRa.Tests
             S.AddStream(2);
             S.UpdateStates();
 
-            RightClick(form, 2, 14, 30);
+            Ui.RightClick(form, 2, 14, 30);
             Ui.Raise(form, "deleteClassToolStripMenuItem_Click");
             Assert.Equal(State.Null, S.StreamList[2].state);
 
-            RightClick(form, 1, 9, 30);
+            Ui.RightClick(form, 1, 9, 30);
             var messages = Ui.Answer(() => Ui.Raise(form, "deleteClassToolStripMenuItem_Click"), Ui.Ok);
             Assert.Equal(new[] { "You cannot remove this stream from the timetable as there are no other options." }, messages);
             Assert.Equal(State.InitDriven, S.StreamList[0].state);

@@ -51,6 +51,16 @@ namespace QuadaRa.Tests
             Call(o, handler, null, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Records a right-click on the grid, as Form1's MouseClick handler does before its menu opens.
+        /// </summary>
+        public static void RightClick(Form1 form, int day, int hour, int mins)
+        {
+            Set(form, "clickDay", day);
+            Set(form, "clickHour", hour);
+            Set(form, "clickMins", mins);
+        }
+
         public static void Click(Form form, string button)
         {
             Get<Button>(form, button).PerformClick();

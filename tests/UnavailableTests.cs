@@ -23,13 +23,6 @@ namespace QuadaRa.Tests
             return S.UnavailableList.Select(u => string.Format("{0} {1} {2}:{3:00}-{4}:{5:00}", u.Name, u.Day, u.StartHr, u.StartMin, u.EndHr, u.EndMin)).ToArray();
         }
 
-        static void RightClick(Form1 form, int day, int hour, int mins)
-        {
-            Ui.Set(form, "clickDay", day);
-            Ui.Set(form, "clickHour", hour);
-            Ui.Set(form, "clickMins", mins);
-        }
-
         [Fact]
         public void UnavailableTimeslotsAreAddedEditedAndRemoved()
         {
@@ -41,7 +34,7 @@ namespace QuadaRa.Tests
             Assert.Equal(new[] { "Work 4 8:00-10:00" }, Slots());
 
             // Right-click Add, preset to the clicked day and hour
-            RightClick(form, 5, 16, 20);
+            Ui.RightClick(form, 5, 16, 20);
             string preset = null;
             Ui.Answer(() => Ui.Raise(form, "addUnavailableTimeslotToolStripMenuItem1_Click"),
                 f =>
@@ -55,7 +48,7 @@ namespace QuadaRa.Tests
             Assert.Equal(new[] { "Work 4 8:00-10:00", "Sport 5 16:00-17:00" }, Slots());
 
             // Right-click Edit on the slot, which opens with its values
-            RightClick(form, 5, 16, 30);
+            Ui.RightClick(form, 5, 16, 30);
             string edited = null;
             Ui.Answer(() => Ui.Raise(form, "editUnavailableTimeslotToolStripMenuItem_Click"),
                 f =>
@@ -68,7 +61,7 @@ namespace QuadaRa.Tests
             Assert.Equal(new[] { "Work 4 8:00-10:00", "Sport 5 16:00-18:00" }, Slots());
 
             // Right-click Remove
-            RightClick(form, 4, 9, 0);
+            Ui.RightClick(form, 4, 9, 0);
             Ui.Raise(form, "removeUnavailableTimeslotToolStripMenuItem_Click");
             Assert.Equal(new[] { "Sport 5 16:00-18:00" }, Slots());
         }
