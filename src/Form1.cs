@@ -1027,6 +1027,9 @@ namespace QuadaRa
 				{
 					tryPrint=false;
 					try{
+						// A fresh controller each time: Mono's print and preview dialogs leave their
+						// own on the document. On Windows this is the one it prints with anyway.
+						printDocument1.PrintController = new PrintControllerWithStatusDialog(new System.Drawing.Printing.StandardPrintController());
 						printDocument1.Print();
 					}catch(Exception excep)
 					{
@@ -1040,6 +1043,8 @@ namespace QuadaRa
 		{//Preview print
 			try{
 				printColour = AskPrintColour();
+				// Not the print's controller, so that Mono's preview puts its own in place
+				printDocument1.PrintController = new System.Drawing.Printing.StandardPrintController();
 				printPreviewDialog1.ShowDialog(this);
 			}catch(Exception excep){
 				MessageBox.Show("Error occured in printing:\n\n"+excep.Message,"Print Timetable",MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
@@ -1065,8 +1070,10 @@ namespace QuadaRa
 			bool color = printColour;
 			// On a real printer the Graphics origin is the corner of the printable area, so the
 			// margin box is moved back by the hard margins. Preview draws from the paper corner
-			// and needs no shift.
-			if( !printDocument1.PrintController.IsPreview )
+			// and needs no shift, but keeps inside its page: Mono's preview page is portrait.
+			if( printDocument1.PrintController.IsPreview )
+				bounds.Intersect( Rectangle.Truncate( e.Graphics.VisibleClipBounds ) );
+			else
 			{
 				bounds.Offset( -(int)e.PageSettings.HardMarginX, -(int)e.PageSettings.HardMarginY );
 				// Printed in points, from bounds in hundredths of an inch: Mono places a printer's

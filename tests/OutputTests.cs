@@ -3,6 +3,8 @@ using System.Drawing;
 using System.IO;
 using System.Drawing.Imaging;
 using System.Linq;
+using System.Threading;
+using System.Drawing.Printing;
 using System.Windows.Forms;
 using Xunit;
 
@@ -89,6 +91,61 @@ namespace QuadaRa.Tests
                 Assert.InRange(lecture.B, 200, 222);
             }
             Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// Answers the colour question with No (greyscale).
+        /// </summary>
+        static readonly Action<Form> Greyscale = f => Ui.Close(f, DialogResult.No);
+
+        /// <summary>
+        /// The vertical lines of the grid on the preview's page: runs of columns dark over a
+        /// quarter of the page's height or more. The whole week has 8, Saturday's right edge last.
+        /// </summary>
+        static int PreviewGridLines(Form1 form)
+        {
+            PrintPreviewControl preview = Ui.Get<PrintPreviewDialog>(form, "printPreviewDialog1").PrintPreviewControl;
+            Ui.Call(preview, "GeneratePreview");
+            Bitmap page = (Bitmap)Ui.Get<PreviewPageInfo[]>(preview, "page_infos")[0].Image;
+            int lines = 0;
+            bool inLine = false;
+            for (int x = 0; x < page.Width; x++)
+            {
+                int dark = 0;
+                for (int y = 0; y < page.Height; y++)
+                    if (page.GetPixel(x, y).GetBrightness() < 0.5f)
+                        dark++;
+                if (dark > page.Height / 4 && !inLine)
+                    lines++;
+                inLine = dark > page.Height / 4;
+            }
+            return lines;
+        }
+
+        [Fact]
+        public void PreviewPrintAndPreviewAgainEachDoTheirOwnJobWithTheWholeWeek()
+        {
+            Form1 form = Ui.Import("timetable.htm");
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");   // where cups-pdf prints
+            Directory.CreateDirectory(folder);
+            string[] printed = Directory.GetFiles(folder);
+            int[] lines = new int[2];
+            PrintDocument document = Ui.Get<PrintDocument>(form, "printDocument1");
+            string pages = "";   // p for a page previewed, P for one printed, | between the steps
+            document.PrintPage += (sender, e) => pages += document.PrintController.IsPreview ? "p" : "P";
+
+            Ui.Answer(() => Ui.Raise(form, "printPreviewToolStripMenuItem_Click"), Greyscale, f => { lines[0] = PreviewGridLines(form); Ui.Cancel(f); });
+            pages += "|";
+            Ui.Answer(() => Ui.Raise(form, "printToolStripMenuItem_Click"),
+                f => Ui.Get<Button>(Ui.Get<PrintDialog>(form, "printDialog1"), "accept_button").PerformClick(), Greyscale);
+            pages += "|";
+            Ui.Answer(() => Ui.Raise(form, "printPreviewToolStripMenuItem_Click"), Greyscale, f => { lines[1] = PreviewGridLines(form); Ui.Cancel(f); });
+
+            Assert.Matches("^p+\\|P\\|p+$", pages);
+            Assert.Equal(new[] { 8, 8 }, lines);
+            for (int i = 0; i < 600 && Directory.GetFiles(folder).Length == printed.Length; i++)
+                Thread.Sleep(100);
+            File.Delete(Assert.Single(Directory.GetFiles(folder).Except(printed)));
         }
     }
 }

@@ -79,25 +79,32 @@ namespace QuadaRa.Tests
         /// <summary>
         /// Runs action; each modal dialog that it opens, a message box too, gets the next answer
         /// in turn, which must close it or open the next one. Returns the message boxes' texts.
+        /// A dialog past the answers is cancelled, so that a fault fails the test and does not hang it.
         /// </summary>
         public static List<string> Answer(Action action, params Action<Form>[] answers)
         {
             List<string> messages = new List<string>();
-            Schedule(new Queue<Action<Form>>(answers), messages, new HashSet<Form>());
+            bool[] done = { false };
+            Schedule(new Queue<Action<Form>>(answers), messages, new HashSet<Form>(), done);
             action();
+            done[0] = true;
             return messages;
         }
 
-        static void Schedule(Queue<Action<Form>> answers, List<string> messages, HashSet<Form> answered)
+        static void Schedule(Queue<Action<Form>> answers, List<string> messages, HashSet<Form> answered, bool[] done)
         {
-            if (answers.Count == 0)
-                return;
             Timer timer = new Timer();
             timer.Interval = 20;
             Form waiting = null;
             int ticks = 0;
             timer.Tick += delegate
             {
+                if (done[0])
+                {
+                    timer.Stop();
+                    timer.Dispose();
+                    return;
+                }
                 // The open dialog that is not behind another one and not answered while it is up;
                 // FormProgress closes itself.
                 answered.RemoveWhere(f => !f.Visible);
@@ -118,8 +125,8 @@ namespace QuadaRa.Tests
                 FieldInfo text = dialog.GetType().GetField("msgbox_text", All);
                 if (text != null)
                     messages.Add((string)text.GetValue(dialog));
-                Action<Form> answer = answers.Dequeue();
-                Schedule(answers, messages, answered);
+                Action<Form> answer = answers.Count > 0 ? answers.Dequeue() : Cancel;
+                Schedule(answers, messages, answered, done);
                 int left = answers.Count;
                 answer(dialog);
                 // A dialog still open after answering dialogs of its own, as a message box, takes
