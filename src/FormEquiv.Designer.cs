@@ -16,11 +16,9 @@ namespace QuadaRa
         private List<int> TypeList = new List<int>();
         private List<int> StreamList = new List<int>();
         private List<int> EquivList = new List<int>();
-        private List<int> ClassList = new List<int>();
         private SubjectIndexComparer subjectIndexComparer = new SubjectIndexComparer();
         private TypeIndexComparer typeIndexComparer = new TypeIndexComparer();
         private StreamIndexComparer streamIndexComparer = new StreamIndexComparer();
-        private ClassIndexComparer classIndexComparer = new ClassIndexComparer();
         private CheckBox cbHasEquiv;
         private Button btnAdd;
         private Button btnCancel;
@@ -171,9 +169,17 @@ namespace QuadaRa
                 return;
             }
 
-            ClassList.Clear();
-            ClassList.AddRange(Singleton.Instance.StreamList[EquivList[lvbEquiv.SelectedIndices[0]]].classes);
-            ClassList.Sort(classIndexComparer);
+            ListClasses(lvbClasses, EquivList[lvbEquiv.SelectedIndices[0]]);
+        }
+
+        /// <summary>
+        /// Lists the classes of a stream in lvbClasses, by day and time; FormFind and FormStreams
+        /// list theirs through it too.
+        /// </summary>
+        internal static void ListClasses(ListView lvbClasses, int stream)
+        {
+            List<int> ClassList = new List<int>(Singleton.Instance.StreamList[stream].classes);
+            ClassList.Sort(new ClassIndexComparer());
 
             foreach (int index in ClassList)
             {

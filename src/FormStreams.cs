@@ -15,11 +15,9 @@ namespace QuadaRa
         private List<int> SubjList = new List<int>();
         private List<int> TypeList = new List<int>();
         private List<int> StreamList = new List<int>();
-        private List<int> ClassList = new List<int>();
         private SubjectIndexComparer subjectIndexComparer = new SubjectIndexComparer();
         private TypeIndexComparer typeIndexComparer = new TypeIndexComparer();
         private StreamIndexComparer streamIndexComparer = new StreamIndexComparer();
-        private ClassIndexComparer classIndexComparer = new ClassIndexComparer();
         private Button btnAdd;
         private Button btnCancel;
         private ComboBox ddType;
@@ -133,19 +131,7 @@ namespace QuadaRa
                 return;
             }
 
-            ClassList.Clear();
-            ClassList.AddRange(Singleton.Instance.StreamList[StreamList[lvbStream.SelectedIndices[0]]].classes);
-            ClassList.Sort(classIndexComparer);
-
-            foreach (int index in ClassList)
-            {
-                ListViewItem item = new ListViewItem(new string[] {
-                    Singleton.Instance.days[Singleton.Instance.ClassList[index].day],
-                    Singleton.Instance.ClassList[index].building + "-" + Singleton.Instance.ClassList[index].room,
-                    Singleton.Instance.TimeToString(Singleton.Instance.ClassList[index].startHr, Singleton.Instance.ClassList[index].startMin),
-                    Singleton.Instance.TimeToString(Singleton.Instance.ClassList[index].endHr, Singleton.Instance.ClassList[index].endMin) });
-                lvbClasses.Items.Add(item);
-            }
+            FormEquiv.ListClasses(lvbClasses, StreamList[lvbStream.SelectedIndices[0]]);
         }
 
         private void ddSubject_SelectedIndexChanged(object sender, EventArgs e)
