@@ -138,8 +138,9 @@ namespace QuadaRa
                             // is a 70-minute break.
                             TimeSpan TimeSpan_Break = new TimeSpan(0, Singleton.Instance.ClassList[days[i][j + 1]].startHr * 60 + Singleton.Instance.ClassList[days[i][j + 1]].startMin - (Singleton.Instance.ClassList[days[i][j]].endHr * 60 + Singleton.Instance.ClassList[days[i][j]].endMin), 0);
                             TimeInBreaks += TimeSpan_Break;
-                            // As with day length, zero counts as not yet set.
-                            if (TimeSpan_Break < ShortBreak || ShortBreak.TotalSeconds == 0)
+                            // The first break sets it, so a zero break between back-to-back
+                            // classes stays the shortest.
+                            if (TimeSpan_Break < ShortBreak || numBreaks == 1)
                             {
                                 ShortBreak = TimeSpan_Break;
                             }

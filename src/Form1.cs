@@ -637,8 +637,9 @@ namespace QuadaRa
 
 			while( (line = stream.ReadLine())!=null )
 			{
-				if( line.Contains("day") && !dayFound && line.Contains("colspan") )
+				if( line.Contains("day") && line.Contains("colspan") )
 				{//Find start of day
+					dayFound = false;
 					// The '>' before the day name is searched for from 7 characters before the
 					// first "day" on the line. "Wednesday", the longest name, has 6 characters
 					// before "day", so its '>' sits exactly there. A line where "day" starts
@@ -829,9 +830,8 @@ namespace QuadaRa
 				}
 				if( curDay > -1 && line.Contains("</table") )
 				{//End of day
-					// dayFound is never reset. From the first closing table tag after a recognised
-					// day heading onwards, neither branch above runs, and the rest of the file is
-					// skipped.
+					// Each day is a table of its own. Its rows are read until its closing tag, and
+					// the next day heading starts the next day.
 					dayFound = true;
 				}
 				// The row counter assumes one cell per line. A line containing "<tr" sets it to 0,

@@ -239,6 +239,7 @@ namespace QuadaRa
             }
 
             // Disable the existing stream
+            bool selected = Singleton.Instance.StreamList[StreamList[lvbStream.SelectedIndices[0]]].selected;
             Singleton.Instance.StreamList[StreamList[lvbStream.SelectedIndices[0]]].selected = false;
             Singleton.Instance.UpdateStates();
 
@@ -247,6 +248,12 @@ namespace QuadaRa
             {
                 DialogResult = DialogResult.OK;
                 Close();
+            }
+            else
+            {
+                // Refused, so the existing stream is put back as it was
+                Singleton.Instance.StreamList[StreamList[lvbStream.SelectedIndices[0]]].selected = selected;
+                Singleton.Instance.UpdateStates();
             }
         }
 

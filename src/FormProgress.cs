@@ -61,8 +61,10 @@ namespace QuadaRa
                     List<int> streamSkip = new List<int>();
                     foreach (int j in Singleton.Instance.TypeList[i].streams)
                     {
-                        // A fixed or enabled stream becomes the only choice for its type.
-                        if (Singleton.Instance.StreamFixed(j) || Singleton.Instance.StreamEnabled(j))
+                        // A fixed stream, forced by unavailable times alone, becomes the only
+                        // choice for its type. A stream placed on the timetable is one choice
+                        // among the others.
+                        if (Singleton.Instance.StreamFixed(j))
                         {
                             Singleton.Instance.UniqueStreamList[Singleton.Instance.UniqueStreamList.Count - 1].Clear();
                             Singleton.Instance.UniqueStreamList[Singleton.Instance.UniqueStreamList.Count - 1].Add(j);
@@ -189,6 +191,7 @@ namespace QuadaRa
                 {
                     divide = (progressBar1.Maximum / progressBar1.Step) * i / validSolutions;
                     progressBar2.Value = divide * progressBar2.Step;
+                    this.Update();
                 }
                 Singleton.Instance.SolutionList[i].Analyse();
             }

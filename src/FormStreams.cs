@@ -159,6 +159,7 @@ namespace QuadaRa
             }
 
             // Disable the stream being swapped out
+            bool selected = altStream > -1 && Singleton.Instance.StreamList[altStream].selected;
             if (altStream > -1)
             {
                 Singleton.Instance.StreamList[altStream].selected = false;
@@ -170,6 +171,12 @@ namespace QuadaRa
             {
                 DialogResult = DialogResult.OK;
                 Close();
+            }
+            else if (altStream > -1)
+            {
+                // Refused, so the stream being swapped out is put back as it was
+                Singleton.Instance.StreamList[altStream].selected = selected;
+                Singleton.Instance.UpdateStates();
             }
         }
 

@@ -1049,6 +1049,11 @@ namespace QuadaRa
 
                     g.FillRectangle(brush, rect2);
 
+                    if (colour)
+                    {
+                        brush.Dispose();
+                    }
+
                     string text = SubjectList[TypeList[StreamList[ClassList[i].stream].type].subject].name + " " +
                                     StreamToString(ClassList[i].stream) + "\n" +
                                     ClassList[i].building + "-" + ClassList[i].room;
@@ -1160,7 +1165,10 @@ namespace QuadaRa
             rectTimetable.X = (rectArea.Width - rectTimetable.Width) / 2;
             rectTimetable.Y = (rectArea.Height - rectTimetable.Height) / 2;
 
-            g.FillRectangle(Brushes.White, rectTimetable);
+            Rectangle rectBackground = rectTimetable;
+            rectBackground.Offset(rectArea.Location);
+
+            g.FillRectangle(Brushes.White, rectBackground);
 
             Rectangle unitCell = new Rectangle(0, 0, rectTimetable.Width / 7, rectTimetable.Height / 13);
 
@@ -1200,6 +1208,8 @@ namespace QuadaRa
 
                     g.FillRectangle(brush, rect);
                 }
+
+                brush.Dispose();
             }
 
             for (int i = 0; i < 7; i++)
@@ -1257,6 +1267,9 @@ namespace QuadaRa
             {
                 MessageBox.Show("Invalid file type.", "Export Image", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
+
+            g.Dispose();
+            b.Dispose();
         }
 
         #endregion

@@ -40,6 +40,8 @@ namespace QuadaRa.Tests
         public void ComputeSolutionsFindsEveryClashFreeCombinationAndItsStatistics()
         {
             Layout();
+            S.AddStream(4);   // a stream placed on the timetable is one choice of many
+            S.UpdateStates();
 
             Compute();
 
@@ -49,6 +51,17 @@ namespace QuadaRa.Tests
             Assert.Equal(new[] { "5:00", "4:00", "1:00", "2", "2:00", "3:00", "2:30", "1:00", "1:00", "1:00" },
                 Enumerable.Range(0, 10).Select(solution.FieldToString));
             Assert.Equal(new[] { 540, 540, 540, 660, 720, 690 }, Enumerable.Range(10, 6).Select(solution.FieldToInt));
+
+            // Back-to-back classes make a zero break, the shortest whatever comes after it
+            Ui.Wipe();
+            Ui.AddClass("A", 'L', 1, 1, 900, 1000);
+            Ui.AddClass("A", 'T', 1, 1, 1000, 1100);
+            Ui.AddClass("B", 'L', 1, 1, 1200, 1300);
+            Ui.Build();
+
+            Compute();
+
+            Assert.Equal(new[] { "0:00", "1:00" }, new[] { 7, 8 }.Select(Assert.Single(S.SolutionList).FieldToString));
         }
 
         [Fact]

@@ -95,6 +95,24 @@ namespace QuadaRa.Tests
             Assert.Equal("PHYS1001 T (Tutorial)", opened);
             Assert.False(S.StreamEnabled(2));
             Assert.Equal(State.Selected, S.StreamList[3].state);
+
+            // A stream that does not fit is refused, and the clicked one stays
+            Ui.Wipe();
+            int t1 = Ui.AddClass("A", 'T', 1, 1, 900, 1000);
+            Ui.AddClass("A", 'T', 2, 2, 900, 1000);
+            Ui.AddClass("A", 'T', 3, 3, 900, 1000);
+            int workshop = Ui.AddClass("B", 'W', 1, 2, 900, 1000);   // over T2
+            Ui.Build();
+            S.AddStream(t1);
+            S.AddStream(workshop);
+            S.UpdateStates();
+            Ui.RightClick(form, 1, 9, 30);
+
+            var messages = Ui.Answer(() => Ui.Raise(form, "findAlternativeStreamToolStripMenuItem_Click"),
+                f => { Ui.Select(f, "lvbStream", 1); Ui.Click(f, "btnAdd"); }, Ui.Ok, Ui.Cancel);
+
+            Assert.Equal(new[] { "The stream you are attempting to select does not fit in the timetable." }, messages);
+            Assert.Equal(State.Selected, S.StreamList[t1].state);
         }
 
         [Fact]
