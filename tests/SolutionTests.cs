@@ -40,7 +40,7 @@ namespace QuadaRa.Tests
         public void ComputeSolutionsFindsEveryClashFreeCombinationAndItsStatistics()
         {
             Layout();
-            S.AddStream(4);   // a stream placed on the timetable is one choice of many
+            S.AddStream(4);   // a stream placed on the timetable is one choice among the others
             S.UpdateStates();
 
             Compute();
